@@ -1,0 +1,249 @@
+// Stand-in for Unity's built-in components and engine services (not Unity's code): Camera, renderers, Animator, audio, Time, Input, Debug, Screen, Application.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace UnityEngine
+{
+    /// <summary>A camera looking along +z; maps world points to screen pixels.</summary>
+    public class Camera : Behaviour
+    {
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float fieldOfView { get; set; } = 60f;
+        public float aspect => (float)Screen.width / Screen.height;
+
+        /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Engine.AllObjects)
+                {
+                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled)
+                    {
+                        return c;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>World → pixels (0,0 bottom left); z is the distance in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 v = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float halfH = orthographic ? orthographicSize : Math.Max(v.z, 1e-6f) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float halfW = halfH * aspect;
+            return new Vector3((v.x / halfW + 1f) * 0.5f * Screen.width, (v.y / halfH + 1f) * 0.5f * Screen.height, v.z);
+        }
+    }
+
+    /// <summary>Something drawn in the world.</summary>
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+    }
+
+    /// <summary>Draws a sprite (nothing is drawn here; the values are kept).</summary>
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    /// <summary>Plays animation states; remembers the state last played.</summary>
+    public class Animator : Behaviour
+    {
+        public float speed { get; set; } = 1f;
+
+        /// <summary>Stand-in only: the state last passed to Play or CrossFade (null before any).</summary>
+        public string PlayedState { get; private set; }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            PlayedState = stateName;
+        }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
+        {
+            PlayedState = stateName;
+        }
+    }
+
+    /// <summary>Plays a clip (silently): isPlaying is true from Play until Stop.</summary>
+    public class AudioSource : Behaviour
+    {
+        [NonSerialized] bool mPlaying;
+
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool isPlaying => mPlaying;
+
+        public void Play()
+        {
+            mPlaying = clip != null;
+        }
+
+        public void Stop()
+        {
+            mPlaying = false;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+        }
+    }
+
+    /// <summary>Alpha and input switches for a UI subtree.</summary>
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool blocksRaycasts { get; set; } = true;
+        public bool interactable { get; set; } = true;
+    }
+
+    /// <summary>Fixed-step time: every frame lasts 0.02 s times timeScale.</summary>
+    public static class Time
+    {
+        static double sTime;
+        static int sFrame;
+        static float sDelta = Engine.Step;
+
+        public static float deltaTime => sDelta;
+        public static float fixedDeltaTime { get; set; } = Engine.Step;
+        public static float timeScale { get; set; } = 1f;
+        public static float time => (float)sTime;
+        internal static double timeAsDouble => sTime;
+        public static float unscaledDeltaTime => Engine.Step;
+        public static int frameCount => sFrame;
+
+        internal static void NextFrame()
+        {
+            sFrame++;
+            sDelta = Engine.Step * timeScale;
+            sTime += sDelta;
+        }
+
+        internal static void Restart()
+        {
+            sTime = 0;
+            sFrame = 0;
+            timeScale = 1f;
+            fixedDeltaTime = Engine.Step;
+            sDelta = Engine.Step;
+        }
+    }
+
+    /// <summary>Keys pressed through Engine.PressKey.</summary>
+    public static class Input
+    {
+        internal static HashSet<KeyCode> sDown = new HashSet<KeyCode>();
+
+        public static bool GetKeyDown(KeyCode key) => sDown.Contains(key);
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+    }
+
+    /// <summary>Logging: one line to standard output per message.</summary>
+    public static class Debug
+    {
+        /// <summary>Stand-in only: how many errors and exceptions were logged.</summary>
+        public static int ErrorCount { get; set; }
+
+        public static void Log(object message) => Write("", message);
+        public static void LogWarning(object message) => Write("[Warning] ", message);
+        public static void LogError(object message) => Error(message);
+        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
+
+        /// <summary>The exception's type, message and stack, without the reflection frames of the engine's calls.</summary>
+        public static void LogException(Exception exception) =>
+            Error(exception.GetType().FullName + ": " + exception.Message + "\n" + string.Join("\n",
+                (exception.StackTrace ?? "").Split('\n').Where(l => !l.Contains("System.Reflection.") && !l.Contains("InvokeStub_"))));
+
+        static void Error(object message)
+        {
+            ErrorCount++;
+            Write("[Error] ", message);
+        }
+
+        static void Write(string prefix, object message)
+        {
+            Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
+        }
+    }
+
+    public enum ScreenOrientation
+    {
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5,
+    }
+
+    /// <summary>The screen: 1080 x 1920 portrait unless SetResolution changes it.</summary>
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1080;
+        public static int height { get; private set; } = 1920;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+        }
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
+        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
+        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
+    }
+
+    /// <summary>The running application.</summary>
+    public static class Application
+    {
+        /// <summary>From the process's UI culture: zh-CN/zh-Hans simplified, zh-TW/zh-HK/zh-Hant traditional.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                CultureInfo c = CultureInfo.CurrentUICulture;
+                string n = c.Name;
+                if (n == "zh" || n.StartsWith("zh-"))
+                {
+                    bool traditional = n.StartsWith("zh-Hant") || n == "zh-TW" || n == "zh-HK" || n == "zh-MO";
+                    return traditional ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+                }
+                if (n.Length == 0)
+                {
+                    return SystemLanguage.Unknown;
+                }
+                CultureInfo neutral = c.IsNeutralCulture ? c : c.Parent;
+                string word = neutral.EnglishName.Split(' ', '(')[0];
+                return Enum.TryParse(word, out SystemLanguage l) ? l : SystemLanguage.Unknown;
+            }
+        }
+
+        /// <summary>Same as Engine.Quit.</summary>
+        public static void Quit() => Engine.Quit();
+    }
+}
