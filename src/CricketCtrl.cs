@@ -12,6 +12,7 @@ public enum CricketBattleStatus
     Win = 0,    //胜利
     Lose,       //失败
     Equal,      //平局
+    Dead,       //战死（体力耗尽）
 }
 
 /// <summary>

@@ -26,6 +26,9 @@ public class StartScene : MonoBehaviour
         // Keeps this object alive when MainScene loads later, so the coroutine is not stopped
         // mid-run.
         DontDestroyOnLoad(this);
+        // Starts the SDK and the ad manager (its Awake sets AdManager.Instance for GameFunction).
+        OHayooSDK.Instance.Init();
+        new GameObject("AdManager").AddComponent<AdManager>().Init();
         LoadingComponent.Instance.Show(false);
         StartCoroutine(StartInit());
     }
@@ -45,7 +48,29 @@ public class StartScene : MonoBehaviour
         LoadingComponent.Instance.SetProgress(1.0f);
         yield return null;
         UserModel.Instance.Init();
+        // Power recovered while the game was closed.
+        UserModel.Instance.UpdateOffLineDate();
         EntryGame();
+    }
+
+    /// <summary>
+    /// Saves progress on quit and when the app goes to the background, once the save is loaded.
+    /// </summary>
+    void OnApplicationQuit()
+    {
+        if (UserModel.mIsInited)
+        {
+            UserModel.Instance.UpdateTime();
+            UserModel.Instance.CheckSaveData();
+        }
+    }
+
+    void OnApplicationPause(bool pause)
+    {
+        if (pause)
+        {
+            OnApplicationQuit();
+        }
     }
     private void CheckLanguage()
     {
