@@ -27,8 +27,8 @@ public class DialogManager
     private Dictionary<string, BaseDialog> mDialogs = new Dictionary<string, BaseDialog>();
 
     /// <summary>
-    /// Instantiates the view at path (under parent when given) and hands it the parameters.
-    /// Returns null when the view is missing or has no BaseDialog.
+    /// Instantiates the view at path (under parent when given), hands it the parameters and fades it
+    /// in when it has a UIFadeInFadeOut. Returns null when the view is missing or has no BaseDialog.
     /// </summary>
     public BaseDialog CreateDialog(string path, Dictionary<string, object> parameters = null, Transform parent = null)
     {
@@ -51,6 +51,11 @@ public class DialogManager
         }
         dialog.mParameters = parameters;
         mDialogs[path] = dialog;
+        UIFadeInFadeOut fade = go.GetComponent<UIFadeInFadeOut>();
+        if (fade != null)
+        {
+            fade.ShowByFade(null);
+        }
         return dialog;
     }
 
@@ -107,7 +112,7 @@ public class DialogManager
     }
 
     /// <summary>
-    /// Asks the user a question; the answer runs ok or cancel. Empty button texts keep the view's.
+    /// Asks the user a question; the answer runs ok or cancel. Empty button texts give 确定 and 取消.
     /// </summary>
     public void AddPopDialog(string message, Action ok, Action cancel, string okText = "", string cancelText = "")
     {

@@ -14,17 +14,11 @@ public class PopDialog : BaseDialog
     void Start()
     {
         mMessage.text = (string)GetParameter("message");
-        // Empty texts keep the labels the view already has.
+        // Empty texts give the usual labels.
         string okText = (string)GetParameter("okText");
-        if (!string.IsNullOrEmpty(okText))
-        {
-            mOkText.text = okText;
-        }
+        mOkText.text = string.IsNullOrEmpty(okText) ? "确定" : okText;
         string cancelText = (string)GetParameter("cancelText");
-        if (!string.IsNullOrEmpty(cancelText))
-        {
-            mCancelText.text = cancelText;
-        }
+        mCancelText.text = string.IsNullOrEmpty(cancelText) ? "取消" : cancelText;
     }
 
     /// <summary>
