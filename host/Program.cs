@@ -59,7 +59,7 @@ public static class Program
     /// <summary>
     /// Each scene's objects, as the scene file would hold them.
     /// </summary>
-    static void RegisterScenes()
+    public static void RegisterScenes()
     {
         Engine.RegisterScene("StartScene", () => new GameObject("StartScene").AddComponent<StartScene>());
         Engine.RegisterScene("MainScene", () => new GameObject("MainScene").AddComponent<MainScene>());
