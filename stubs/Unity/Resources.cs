@@ -160,7 +160,16 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>View files (Resources/path.json) → prefab assets; the rules are in the shared contract.</summary>
+    /// <summary>
+    /// View files (Resources/path.json) → prefab assets. "type" is the root's component, "components"
+    /// adds more. A serialised field not named in "fields" gets a fresh child named after it (a
+    /// component, GameObject or Transform; own behaviours are filled the same way), a blank placeholder
+    /// for art, an empty list; other values stay as the code sets them. In "fields": a number gives a
+    /// list that many elements (or a plain value), {"count": N, ...} applies the other keys to each
+    /// element, "active": false starts the object off, "parented": true puts it under a child of its
+    /// own ("parented": "otherField" under that field's element of the same index), "fields" fills the
+    /// created component, "/" is the view's root and "@Some/Path" another view.
+    /// </summary>
     internal static class Views
     {
         const int MaxDepth = 4;
@@ -252,7 +261,7 @@ namespace UnityEngine
         }
 
         /// <summary>A fresh value for a field: a child object, a placeholder, a list of them, or Skip.</summary>
-        static object Make(Type t, string name, JObject spec, GameObject parent, GameObject viewRoot, int depth, string path)
+        static object Make(Type t, string name, JObject spec, GameObject parent, GameObject viewRoot, int depth, string path, int index = -1)
         {
             if (IsList(t, out Type element))
             {
@@ -260,7 +269,7 @@ namespace UnityEngine
                 var items = new List<object>();
                 for (int i = 0; i < count; i++)
                 {
-                    object item = Make(element, name + "[" + i + "]", spec, parent, viewRoot, depth, path);
+                    object item = Make(element, name + "[" + i + "]", spec, parent, viewRoot, depth, path, i);
                     items.Add(item == Serial.Skip ? (element.IsValueType ? Activator.CreateInstance(element) : null) : item);
                 }
                 if (t.IsArray)
@@ -279,7 +288,14 @@ namespace UnityEngine
             if (IsObjectType(t) && !t.IsAbstract)
             {
                 GameObject holder = parent;
-                if ((bool?)spec?["parented"] == true)
+                JToken parented = spec?["parented"];
+                if (parented?.Type == JTokenType.String)
+                {
+                    // "parented": "otherField" puts element i under that field's element i.
+                    string other = (string)parented + "[" + index + "]";
+                    holder = parent.transform.Cast<Transform>().First(c => c.name == other).gameObject;
+                }
+                else if ((bool?)parented == true)
                 {
                     holder = new GameObject(name, false);
                     holder.transform.SetParentRaw(parent.transform);
