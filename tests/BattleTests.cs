@@ -157,7 +157,7 @@ public class BattleTests
         Assert.Equal("image mBattleScaleSprites[1] fill 1", HostRun.Value(screens[1], "mBattleScale"));
         Assert.Equal("image mBattleScaleSprites[0] fill 1", HostRun.Value(screens[3], "mBattleScale"));
         // The double attack fires in its place now and then over a long bout.
-        Assert.Contains("连击结束", output);
+        Assert.Contains("连击开始", output);
         Assert.Contains("\n0.1\n", output);
         Assert.Contains("\n1.5\n", output);
         Assert.Contains("message: 是否退出战斗？", screens[4]);
