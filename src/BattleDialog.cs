@@ -311,7 +311,7 @@ public class BattleDialog : BaseDialog {
     /// <summary>
     /// In practice mode mPkResult[0] holds the single outcome. The loser is removed from UserModel
     /// when its power is at or below zero. The record update goes to the winner's UID in both
-    /// branches, paired with the same result flag.
+    /// branches, as a win.
     /// </summary>
     IEnumerator PracityResult() {
         var result = GameManager.Instance.mPkResult[0];
@@ -337,7 +337,7 @@ public class BattleDialog : BaseDialog {
                 mSelfCrickets[1].ShowPkResult(CricketBattleStatus.Lose);
             }
 
-            UserModel.instance.UpdateCricketRecord(GameManager.Instance.mPracityCrickets[1].UID, result);
+            UserModel.instance.UpdateCricketRecord(GameManager.Instance.mPracityCrickets[1].UID, !result);
         }
 
         yield return new WaitForSeconds(1);

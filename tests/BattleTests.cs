@@ -81,15 +81,17 @@ public class BattleTests
     public void LoserWhosePowerRunsOutDiesOnceAndIsRemoved()
     {
         var run = new HostRun();
-        var uids = Crickets(run, (500, 10, 60, null), (500, 10, 1, "skill003"));
+        var uids = Crickets(run, (500, 10, 1, "skill003"), (500, 10, 60, null));
         var output = run.Play("click MainUiDialog.ButtonClick Practice", "click CricketCtrl#0.ButtonClick",
             "click CricketCtrl#1.ButtonClick", "click MyCricketDialog.ButtonPracityClick pracity", "wait 15", "screen");
         var screen = HostRun.Screens(output)[0];
         Assert.Equal(1, screen.Split("[GameOverDialog]").Length - 1);
-        Assert.Equal("image none fill 1", HostRun.Value(screen, "mEnemyCrickets[1]/mPkResultFlags[3]"));
-        Assert.Equal("image mBattleSprites[2] fill 1", HostRun.Value(screen, "mBattleCricketCtrl[1]/mBattleResultFlag"));
-        Assert.Equal(1, (int)run.User["mCrickets"][uids[0]]["winTimes"]);
-        Assert.Null(run.User["mCrickets"][uids[1]]);
+        Assert.Equal("image none fill 1", HostRun.Value(screen, "mSelfCrickets[1]/mPkResultFlags[3]"));
+        Assert.Equal("image none fill 1", HostRun.Value(screen, "mEnemyCrickets[1]/mPkResultFlags[0]"));
+        Assert.Equal("image mBattleSprites[2] fill 1", HostRun.Value(screen, "mBattleCricketCtrl[0]/mBattleResultFlag"));
+        // The winner's record counts the win, whichever side won.
+        Assert.Equal(1, (int)run.User["mCrickets"][uids[1]]["winTimes"]);
+        Assert.Null(run.User["mCrickets"][uids[0]]);
     }
 
     [Fact]
