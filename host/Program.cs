@@ -196,10 +196,7 @@ public static class Program
         foreach (var obj in Engine.AllObjects.Where(o => o.activeInHierarchy && o.GetComponent<BaseDialog>()))
         {
             Console.WriteLine("[" + obj.GetComponent<BaseDialog>().GetType().Name + "]");
-            foreach (Transform child in obj.transform)
-            {
-                PrintObject(child, child.name);
-            }
+            PrintChildren(obj.transform, "");
         }
         Console.WriteLine("message: " + mLastMessage);
     }
@@ -231,12 +228,20 @@ public static class Program
                 Console.WriteLine("  " + path + " = button " + (button.enabled ? "on" : "off"));
             }
         }
+        PrintChildren(node, path + "/");
+    }
+
+    /// <summary>
+    /// Children of the same name are told apart as name, name#1, name#2...
+    /// </summary>
+    static void PrintChildren(Transform node, string prefix)
+    {
         var names = new Dictionary<string, int>();
         foreach (Transform child in node)
         {
             names.TryGetValue(child.name, out int count);
             names[child.name] = count + 1;
-            PrintObject(child, path + "/" + child.name + (count > 0 ? "#" + count : ""));
+            PrintObject(child, prefix + child.name + (count > 0 ? "#" + count : ""));
         }
     }
 }
