@@ -16,9 +16,6 @@ namespace ET
         private Exception mException;
         private Action mContinuation;
 
-        /// <summary>A task that has already finished.</summary>
-        public static ETTask CompletedTask { get; } = new ETTask { mIsCompleted = true };
-
         /// <summary>A pending task, finished later by SetResult or SetException.</summary>
         public static ETTask Create()
         {

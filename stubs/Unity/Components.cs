@@ -43,13 +43,11 @@ namespace UnityEngine
     /// <summary>Something drawn in the world.</summary>
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
     }
 
     /// <summary>Draws a sprite (nothing is drawn here; the values are kept).</summary>
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
@@ -102,7 +100,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool blocksRaycasts { get; set; } = true;
-        public bool interactable { get; set; } = true;
     }
 
     /// <summary>Fixed-step time: every frame lasts 0.02 s times timeScale.</summary>
@@ -115,9 +112,7 @@ namespace UnityEngine
         public static float deltaTime => sDelta;
         public static float fixedDeltaTime { get; set; } = Engine.Step;
         public static float timeScale { get; set; } = 1f;
-        public static float time => (float)sTime;
         internal static double timeAsDouble => sTime;
-        public static float unscaledDeltaTime => Engine.Step;
         public static int frameCount => sFrame;
 
         internal static void NextFrame()
@@ -147,39 +142,20 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        F1 = 282, F2, F3, F4,
     }
 
     /// <summary>Logging: one line to standard output per message.</summary>
     public static class Debug
     {
-        /// <summary>Stand-in only: how many errors and exceptions were logged.</summary>
-        public static int ErrorCount { get; set; }
-
         public static void Log(object message) => Write("", message);
         public static void LogWarning(object message) => Write("[Warning] ", message);
-        public static void LogError(object message) => Error(message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
+        public static void LogError(object message) => Write("[Error] ", message);
 
         /// <summary>The exception's type, message and stack, without the reflection frames of the engine's calls.</summary>
         public static void LogException(Exception exception) =>
-            Error(exception.GetType().FullName + ": " + exception.Message + "\n" + string.Join("\n",
+            LogError(exception.GetType().FullName + ": " + exception.Message + "\n" + string.Join("\n",
                 (exception.StackTrace ?? "").Split('\n').Where(l => !l.Contains("System.Reflection.") && !l.Contains("InvokeStub_"))));
-
-        static void Error(object message)
-        {
-            ErrorCount++;
-            Write("[Error] ", message);
-        }
 
         static void Write(string prefix, object message)
         {
@@ -242,8 +218,5 @@ namespace UnityEngine
                 return Enum.TryParse(word, out SystemLanguage l) ? l : SystemLanguage.Unknown;
             }
         }
-
-        /// <summary>Same as Engine.Quit.</summary>
-        public static void Quit() => Engine.Quit();
     }
 }

@@ -27,7 +27,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> sMethods = new Dictionary<(Type, string), MethodInfo>();
         static HashSet<KeyCode> sKeysNext = new HashSet<KeyCode>();
 
-        /// <summary>True once Quit (or Application.Quit) ran.</summary>
+        /// <summary>True once Quit ran.</summary>
         public static bool HasQuit { get; private set; }
 
         /// <summary>Every live scene GameObject (not prefab assets, not destroyed), in creation order.</summary>

@@ -64,8 +64,6 @@ namespace UnityEngine
             Engine.RefreshTree(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
@@ -204,18 +202,9 @@ namespace UnityEngine
             set => mGameObject.name = value;
         }
 
-        public string tag
-        {
-            get => mGameObject.tag;
-            set => mGameObject.tag = value;
-        }
-
-        public bool CompareTag(string t) => mGameObject.tag == t;
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => mGameObject.GetComponent(type);
         public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     /// <summary>A component that can be switched on and off.</summary>
@@ -239,7 +228,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => mEnabled && mGameObject.activeInHierarchy;
     }
 }

@@ -33,23 +33,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.mOwner == this)
-            {
-                Engine.EndCoroutine(routine);
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutine c = mRoutines.Find(r => r.mRoutine == routine);
-            if (c != null)
-            {
-                Engine.EndCoroutine(c);
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in mRoutines.ToArray())

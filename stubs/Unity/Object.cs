@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Object, assets and attributes (not Unity's code): identity, destroyed == null, Instantiate, Destroy, Find.
+// Stand-in for Unity's UnityEngine.Object, assets and attributes (not Unity's code): identity, destroyed == null, Instantiate, Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace UnityEngine
         [field: NonSerialized]
         public virtual string name { get; set; } = "";
 
-        public override string ToString() => name + " (" + GetType().FullName + ")";
         public override int GetHashCode() => mId;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
 
@@ -33,10 +32,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Serial.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serial.Clone(original, parent, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Serial.Clone(original, parent, worldPositionStays);
 
         /// <summary>Destroys at the end of the frame.</summary>
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
@@ -50,42 +45,23 @@ namespace UnityEngine
                 go.transform.root.gameObject.mDontDestroy = true;
             }
         }
-
-        /// <summary>The first component of type T on an active scene object, or null.</summary>
-        public static T FindObjectOfType<T>() where T : Component
-        {
-            foreach (GameObject go in Engine.AllObjects)
-            {
-                if (go.activeInHierarchy && go.GetComponent(typeof(T)) is T found)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
     }
 
     /// <summary>A data asset; loaded from JSON by Resources.Load.</summary>
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 
     /// <summary>A text file from Resources.</summary>
     public class TextAsset : Object
     {
-        public TextAsset()
-        {
-        }
-
         public TextAsset(string text)
         {
             this.text = text;
         }
 
         public string text { get; private set; } = "";
-        public override string ToString() => text;
     }
 
     /// <summary>Art placeholder (art is not shipped): only its name.</summary>

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    /// <summary>Saved key/value pairs (string, int, float), kept in a JSON file.</summary>
+    /// <summary>Saved key/value pairs (strings), kept in a JSON file.</summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, object> sValues;
@@ -29,29 +29,7 @@ namespace UnityEngine
         }
 
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue;
-
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            Values.TryGetValue(key, out object v) && (v is double || v is long) ? Convert.ToSingle(v) : defaultValue;
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static void SetInt(string key, int value) => Set(key, (long)value);
-        public static void SetFloat(string key, float value) => Set(key, (double)value);
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
 
         public static void Save()
         {

@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         /// <summary>
         /// TextAsset: the file path.*; GameObject: the view path.json (a prefab asset); a Component:
         /// that view's component; a ScriptableObject: path.json read into a new instance; any other

@@ -34,24 +34,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => mChildren.Count;
-        public Transform GetChild(int index) => mChildren[index];
-
-        /// <summary>The child at a '/'-separated path of names, or null.</summary>
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                t = t.mChildren.Find(c => c.name == part);
-                if (ReferenceEquals(t, null))
-                {
-                    return null;
-                }
-            }
-            return t;
-        }
-
         /// <summary>Children, from a snapshot (safe while children are added or destroyed).</summary>
         public IEnumerator GetEnumerator() => mChildren.ToArray().GetEnumerator();
 
@@ -116,7 +98,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A UI object's transform: adds the rectangle's size and its anchored position.</summary>
+    /// <summary>A UI object's transform: adds the rectangle's size.</summary>
     public sealed class RectTransform : Transform
     {
         internal RectTransform()
@@ -124,11 +106,5 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
     }
 }
