@@ -447,13 +447,12 @@ public class UserModel
     }
 
     /// <summary>
-    /// Elapsed time is in ms, divided by 1000 to get seconds, then taken modulo
-    /// CRICKET_RECOVER_POWER. The result is always less than that constant, and longer absences do
-    /// not give proportionally more. Every cricket's countdown is then reset.
+    /// Elapsed time is in ms, divided by 1000 to get seconds, then by CRICKET_RECOVER_POWER, so
+    /// each whole period away gives one power. Every cricket's countdown is then reset.
     /// </summary>
     public void UpdateOffLineDate()
     {
-        int addPower = (int)((Utils.TimestampNow() - mLastReflashTime) / 1000 % Constant.CRICKET_RECOVER_POWER);
+        int addPower = (int)((Utils.TimestampNow() - mLastReflashTime) / 1000 / Constant.CRICKET_RECOVER_POWER);
         // The keys are copied first so the dictionary is not enumerated while UpdateCricketPower
         // runs.
         List<long> uids = new List<long>();

@@ -60,19 +60,25 @@ public class StartUpTests
     {
         var run = new HostRun();
         run.Play();
+        // Half a minute away gives no power back at the next start.
         run.EditUser(user =>
         {
             user["mCrickets"].First.First["curPower"] = 0;
-            // Ten seconds away give ten power back at the next start.
-            user["mLastReflashTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 10000;
+            user["mLastReflashTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 30000;
+        });
+        var screen = HostRun.Screens(run.Play("click MainUiDialog.ButtonClick MyCricket", "screen"))[0];
+        Assert.StartsWith("0/", HostRun.Value(screen, "mPower"));
+        // Ten minutes away give ten power, then one more each minute.
+        run.EditUser(user =>
+        {
+            user["mCrickets"].First.First["curPower"] = 0;
+            user["mLastReflashTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 600000;
         });
         var screens = HostRun.Screens(run.Play(
             "wait 58", "click MainUiDialog.ButtonClick MyCricket", "screen", "click MyCricketDialog.ButtonClose",
             "wait 2", "click MainUiDialog.ButtonClick MyCricket", "screen"));
-        int power = int.Parse(HostRun.Value(screens[0], "mPower").Split('/')[0]);
-        // The start itself takes a moment, so a little more than ten may be back.
-        Assert.InRange(power, 10, 20);
-        Assert.StartsWith(power + 1 + "/", HostRun.Value(screens[1], "mPower"));
+        Assert.StartsWith("10/", HostRun.Value(screens[0], "mPower"));
+        Assert.StartsWith("11/", HostRun.Value(screens[1], "mPower"));
     }
 
     [Fact]
