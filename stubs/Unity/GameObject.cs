@@ -79,12 +79,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                if (GetComponent(r.mRequired) == null)
                 {
-                    if (need != null && GetComponent(need) == null)
-                    {
-                        AddComponent(need);
-                    }
+                    AddComponent(r.mRequired);
                 }
             }
             Component c = AddRaw(type);

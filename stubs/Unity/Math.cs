@@ -77,22 +77,24 @@ namespace UnityEngine
             return n < 1e-12f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-            a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        /// <summary>b first, then a: with u and v the vector parts, (a.w v + b.w u + u × v, a.w b.w - u · v).</summary>
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            Vector3 u = new Vector3(a.x, a.y, a.z);
+            Vector3 v = new Vector3(b.x, b.y, b.z);
+            Vector3 c = v * a.w + u * b.w + Cross(u, v);
+            return new Quaternion(c.x, c.y, c.z, a.w * b.w - (u.x * v.x + u.y * v.y + u.z * v.z));
+        }
 
+        /// <summary>v turned by a unit quaternion: v + 2w(u × v) + 2u × (u × v), with u its vector part.</summary>
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
-            float x2 = q.x * 2, y2 = q.y * 2, z2 = q.z * 2;
-            float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2, xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
-            float wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
-            return new Vector3(
-                (1 - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
-                (xy + wz) * v.x + (1 - (xx + zz)) * v.y + (yz - wx) * v.z,
-                (xz - wy) * v.x + (yz + wx) * v.y + (1 - (xx + yy)) * v.z);
+            Vector3 u = new Vector3(q.x, q.y, q.z);
+            Vector3 t = Cross(u, v) * 2f;
+            return v + t * q.w + Cross(u, t);
         }
+
+        static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     }
 
     /// <summary>An RGBA colour with components from 0 to 1.</summary>

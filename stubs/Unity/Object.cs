@@ -101,15 +101,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
+        /// <summary>The component the object must have.</summary>
+        public readonly Type mRequired;
 
-        public RequireComponent(Type type, Type type1 = null, Type type2 = null)
+        public RequireComponent(Type type)
         {
-            m_Type0 = type;
-            m_Type1 = type1;
-            m_Type2 = type2;
+            mRequired = type;
         }
     }
 
