@@ -161,15 +161,8 @@ public static class Program
     {
         int dot = target.LastIndexOf('.');
         Component component = Find(target.Substring(0, dot));
-        object field = component.GetType().GetField(target.Substring(dot + 1)).GetValue(component);
-        if (field is InputField input)
-        {
-            input.text = text;
-        }
-        else
-        {
-            ((Text)field).text = text;
-        }
+        var input = (InputField)component.GetType().GetField(target.Substring(dot + 1)).GetValue(component);
+        input.text = text;
     }
 
     /// <summary>

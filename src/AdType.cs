@@ -4,6 +4,4 @@
 public enum AdType
 {
     REWARD,         //激励视频
-    INTERSTITIAL,   //插页
-    BANNER,         //横幅
 }

@@ -27,8 +27,9 @@ public class DialogManager
     private Dictionary<string, BaseDialog> mDialogs = new Dictionary<string, BaseDialog>();
 
     /// <summary>
-    /// Instantiates the view at path (under parent when given), hands it the parameters and fades it
-    /// in when it has a UIFadeInFadeOut. Returns null when the view is missing or has no BaseDialog.
+    /// Instantiates the view at path, hands it the parameters and fades it in when it has a
+    /// UIFadeInFadeOut. Returns null when the view is missing or has no BaseDialog. Every caller
+    /// passes a null parent, so dialogs are roots.
     /// </summary>
     public BaseDialog CreateDialog(string path, Dictionary<string, object> parameters = null, Transform parent = null)
     {
@@ -39,10 +40,6 @@ public class DialogManager
             return null;
         }
         GameObject go = UnityEngine.Object.Instantiate(prefab);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent);
-        }
         BaseDialog dialog = go.GetComponent<BaseDialog>();
         if (dialog == null)
         {

@@ -23,15 +23,16 @@ public class ResourceManager
         }
     }
 
-    private List<string> mPackagePaths = new List<string>();
     /// <summary>
     /// Loaded assets by type and path.
     /// </summary>
     private Dictionary<string, UnityEngine.Object> mCache = new Dictionary<string, UnityEngine.Object>();
 
+    /// <summary>
+    /// Every asset comes from the one Resources folder, so the package paths are not kept.
+    /// </summary>
     public void Init(List<string> packagePaths)
     {
-        mPackagePaths = packagePaths;
     }
 
     /// <summary>

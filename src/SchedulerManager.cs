@@ -10,7 +10,6 @@ public class SchedulerManager : MonoBehaviour
     private class SchedulerItem
     {
         public Action mKey;
-        public Action mAction;
         public float mInterval;
         public float mElapsed;
         public int mRepeat;
@@ -43,7 +42,6 @@ public class SchedulerManager : MonoBehaviour
         var item = new SchedulerItem();
         // A new delegate per call, so scheduling the same action twice gives two keys.
         item.mKey = () => action();
-        item.mAction = action;
         item.mInterval = interval;
         item.mRepeat = repeat;
         mItems.Add(item);
@@ -75,7 +73,7 @@ public class SchedulerManager : MonoBehaviour
             {
                 mItems.Remove(item);
             }
-            item.mAction();
+            item.mKey();
         }
     }
 }

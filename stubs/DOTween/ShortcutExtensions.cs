@@ -21,9 +21,9 @@ namespace DG.Tweening
             return tween;
         }
 
+        /// <summary>Nothing looks tweens up by id here.</summary>
         public static T SetId<T>(this T tween, object id) where T : Tween
         {
-            tween.mId = id;
             return tween;
         }
     }

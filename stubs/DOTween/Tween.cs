@@ -15,7 +15,6 @@ namespace DG.Tweening
         internal const double Eps = 1e-4;
 
         internal UnityEngine.Object mTarget;
-        internal object mId;
         internal Ease mEase = Ease.OutQuad;
         internal int mLoops = 1;
         internal bool mIsActive = true;
@@ -86,8 +85,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear:
                     return t;
-                case Ease.InQuad:
-                    return t * t;
                 case Ease.InExpo:
                     return t <= 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
                 case Ease.OutExpo:

@@ -51,22 +51,17 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    /// <summary>Plays animation states; remembers the state last played.</summary>
+    /// <summary>Plays animation states (nothing is drawn here).</summary>
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1f;
 
-        /// <summary>Stand-in only: the state last passed to Play or CrossFade (null before any).</summary>
-        public string PlayedState { get; private set; }
-
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            PlayedState = stateName;
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
         {
-            PlayedState = stateName;
         }
     }
 
@@ -177,7 +172,7 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1080;
         public static int height { get; private set; } = 1920;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        public static ScreenOrientation orientation { get; } = ScreenOrientation.Portrait;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -186,12 +181,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The two languages the game tells apart; every other one is Unknown here.</summary>
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
+        ChineseSimplified, ChineseTraditional, Unknown,
     }
 
     /// <summary>The running application.</summary>
@@ -202,20 +195,13 @@ namespace UnityEngine
         {
             get
             {
-                CultureInfo c = CultureInfo.CurrentUICulture;
-                string n = c.Name;
+                string n = CultureInfo.CurrentUICulture.Name;
                 if (n == "zh" || n.StartsWith("zh-"))
                 {
                     bool traditional = n.StartsWith("zh-Hant") || n == "zh-TW" || n == "zh-HK" || n == "zh-MO";
                     return traditional ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
                 }
-                if (n.Length == 0)
-                {
-                    return SystemLanguage.Unknown;
-                }
-                CultureInfo neutral = c.IsNeutralCulture ? c : c.Parent;
-                string word = neutral.EnglishName.Split(' ', '(')[0];
-                return Enum.TryParse(word, out SystemLanguage l) ? l : SystemLanguage.Unknown;
+                return SystemLanguage.Unknown;
             }
         }
     }

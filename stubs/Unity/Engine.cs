@@ -27,9 +27,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> sMethods = new Dictionary<(Type, string), MethodInfo>();
         static HashSet<KeyCode> sKeysNext = new HashSet<KeyCode>();
 
-        /// <summary>True once Quit ran.</summary>
-        public static bool HasQuit { get; private set; }
-
         /// <summary>Every live scene GameObject (not prefab assets, not destroyed), in creation order.</summary>
         public static List<GameObject> AllObjects => sObjects.Where(o => !o.mDestroyed).ToList();
 
@@ -78,15 +75,8 @@ namespace UnityEngine
             sKeysNext.Add(key);
         }
 
-        /// <summary>Ends as Unity does: OnApplicationQuit on every live behaviour (once).</summary>
-        public static void Quit()
-        {
-            if (!HasQuit)
-            {
-                HasQuit = true;
-                Broadcast("OnApplicationQuit");
-            }
-        }
+        /// <summary>Ends as Unity does: OnApplicationQuit on every live behaviour.</summary>
+        public static void Quit() => Broadcast("OnApplicationQuit");
 
         /// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause.</summary>
         public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
@@ -101,7 +91,7 @@ namespace UnityEngine
 
         /// <summary>
         /// For tests: destroys every object (OnDestroy runs), forgets coroutines, pending work, cached
-        /// resources and the quit flag, and restarts time (timeScale 1, frame 0). Registered scenes stay.
+        /// and cached resources, and restarts time (timeScale 1, frame 0). Registered scenes stay.
         /// </summary>
         public static void Reset()
         {
@@ -123,7 +113,6 @@ namespace UnityEngine
             Resources.ClearCache();
             SceneManager.sActive = "";
             Time.Restart();
-            HasQuit = false;
         }
 
         static void Frame()

@@ -31,7 +31,7 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Serial.Clone(original, null, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Serial.Clone(original);
 
         /// <summary>Destroys at the end of the frame.</summary>
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
@@ -241,21 +241,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Object.Instantiate: a deep copy of the hierarchy with references inside it remapped.</summary>
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        /// <summary>Object.Instantiate of a GameObject or Component: a deep copy of the hierarchy with references inside it remapped.</summary>
+        internal static Object Clone(Object original)
         {
             if (!original)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            if (!(original is GameObject) && !(original is Component))
-            {
-                Object copy = (Object)New(original.GetType());
-                CopyFields(original, copy, map, 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             GameObject srcRoot = original as GameObject ?? ((Component)original).gameObject;
             GameObject root = CopyTree(srcRoot, map);
             foreach (KeyValuePair<Object, Object> pair in map)
@@ -266,19 +259,7 @@ namespace UnityEngine
                 }
             }
             root.name = srcRoot.name + "(Clone)";
-            if (!ReferenceEquals(parent, null))
-            {
-                root.transform.SetParentRaw(parent);
-                if (worldPositionStays)
-                {
-                    root.transform.position = srcRoot.transform.position;
-                    root.transform.rotation = srcRoot.transform.rotation;
-                }
-            }
-            if (ReferenceEquals(parent, null) || parent.gameObject.mLive)
-            {
-                Engine.MakeLive(root);
-            }
+            Engine.MakeLive(root);
             return map[original];
         }
 

@@ -22,9 +22,9 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         /// <summary>
-        /// TextAsset: the file path.*; GameObject: the view path.json (a prefab asset); a Component:
-        /// that view's component; a ScriptableObject: path.json read into a new instance; any other
-        /// asset (Sprite, AudioClip...): a blank placeholder named after the path's last segment.
+        /// TextAsset: the file path.*; GameObject: the view path.json (a prefab asset); a
+        /// ScriptableObject: path.json read into a new instance; any other asset (Sprite,
+        /// AudioClip...): a blank placeholder named after the path's last segment.
         /// </summary>
         public static Object Load(string path, Type type)
         {
@@ -34,18 +34,13 @@ namespace UnityEngine
                 return cached;
             }
             Object result;
-            if (type == typeof(TextAsset) || type == typeof(Object))
+            if (type == typeof(TextAsset))
             {
                 result = LoadText(path);
             }
             else if (type == typeof(GameObject))
             {
                 result = Views.Load(path);
-            }
-            else if (typeof(Component).IsAssignableFrom(type))
-            {
-                var view = (GameObject)Load(path, typeof(GameObject));
-                result = view ? view.GetComponent(type) : null;
             }
             else if (typeof(ScriptableObject).IsAssignableFrom(type))
             {

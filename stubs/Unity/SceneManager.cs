@@ -8,7 +8,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress { get; private set; }
 
         /// <summary>Fires once, when done.</summary>
         public event Action<AsyncOperation> completed;
@@ -16,7 +15,6 @@ namespace UnityEngine
         internal void Finish()
         {
             isDone = true;
-            progress = 1f;
             try
             {
                 completed?.Invoke(this);

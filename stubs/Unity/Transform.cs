@@ -15,11 +15,7 @@ namespace UnityEngine
         {
         }
 
-        public Transform parent
-        {
-            get => mParent;
-            set => SetParent(value, true);
-        }
+        public Transform parent => mParent;
 
         public Transform root
         {
