@@ -78,6 +78,22 @@ public class BattleTests
     }
 
     [Fact]
+    public void CounterAttackStrikesBackWhenHit()
+    {
+        var run = new HostRun();
+        var uids = Crickets(run, (500, 10, 60, "skill002"), (500, 20, 60, null));
+        run.EditUser(user => user["mCrickets"][uids[0]]["curCounterattackRate"] = 100);
+        var output = run.Play(new[] { "click MainUiDialog.ButtonClick Practice", "click CricketCtrl#0.ButtonClick",
+            "click CricketCtrl#1.ButtonClick", "click MyCricketDialog.ButtonPracityClick pracity" }
+            .Concat(Enumerable.Repeat(new[] { "wait 0.5", "screen" }, 8).SelectMany(c => c)).ToArray());
+        var fight = string.Join("\n", HostRun.Screens(output));
+        // Hit for 20 + 5, self answers with its attack alone (10), shown as its counter-attack.
+        Assert.Contains("mDamageNormal2(Clone) = -25", fight);
+        Assert.Contains("mSkillEffect(Clone) = image skill_fanji_1", fight);
+        Assert.Contains("mDamageNormal1(Clone) = -10", fight);
+    }
+
+    [Fact]
     public void LoserWhosePowerRunsOutDiesOnceAndIsRemoved()
     {
         var run = new HostRun();
@@ -139,6 +155,8 @@ public class BattleTests
         Assert.Equal("0", HostRun.Value(screens[1], "mContinueWinCount"));
         Assert.Equal(1, (int)run.User["mLoseTimes"]);
         Assert.Equal(1, (int)run.User["mCrickets"][uids[0]]["loseTimes"]);
+        // The second cricket lost its last power in its round and is gone.
+        Assert.Null(run.User["mCrickets"][uids[1]]);
     }
 
     [Fact]

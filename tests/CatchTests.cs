@@ -4,13 +4,19 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// Catching (issue 4): the field picker and the three field dialogs, each its own class.
+/// Catching: the field picker and the three field dialogs, each its own class.
 /// </summary>
 public class CatchTests
 {
     static int Cost(string scene)
     {
         return int.Parse(MyCricketTests.Rows("BirthScene").First(r => r["ID"] == scene)["CostGold"]);
+    }
+
+    /// <summary>The stars a field's crickets may have.</summary>
+    static IEnumerable<int> Stars(string scene)
+    {
+        return MyCricketTests.Rows("BirthScene").Where(r => r["ID"] == scene).SelectMany(r => r["Star"].Split(';')).Select(int.Parse);
     }
 
     [Theory]
@@ -51,8 +57,7 @@ public class CatchTests
 
         // The catch is a cricket of one of the field's stars, shown with its stars, icon and cost.
         var caught = MyCricketTests.Cricket(c => c.Name == HostRun.Value(s[9], "mCricketName"));
-        var stars = MyCricketTests.Rows("BirthScene").Where(r => r["ID"] == scene).SelectMany(r => r["Star"].Split(';')).Select(int.Parse);
-        Assert.Contains(caught.Star, stars);
+        Assert.Contains(caught.Star, Stars(scene));
         Assert.Null(HostRun.Value(s[9], "mCricketInfoRoot"));
         Assert.Equal(caught.Star, Enumerable.Range(0, 4).Count(i => HostRun.Value(s[9], "mCricketStars[" + i + "]") != "off"));
         Assert.Equal("image " + caught.Icon + " fill 1", HostRun.Value(s[9], "mCricketIcon"));
@@ -116,7 +121,7 @@ public class CatchTests
         // The 30 s countdown starts a second after entering; at its end one cricket is caught.
         Assert.Equal("off", HostRun.Value(s[0], "mCricketInfoRoot"));
         Assert.Null(HostRun.Value(s[1], "mCricketInfoRoot"));
-        Assert.NotEqual("", HostRun.Value(s[1], "mCricketName"));
+        Assert.Contains(MyCricketTests.Cricket(c => c.Name == HostRun.Value(s[1], "mCricketName")).Star, Stars(scene));
         // A clicked round and a closed round get nothing from the countdown.
         Assert.DoesNotContain("[" + dialog + "]", s[2]);
         Assert.Equal((gold - 3 * Cost(scene)).ToString(), HostRun.Value(s[2], "mGold"));

@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// Owned crickets (issue 4): the list, the info panel, skill details and selling.
+/// Owned crickets: the list, the info panel, skill details and selling.
 /// </summary>
 public class MyCricketTests
 {
@@ -130,6 +130,7 @@ public class MyCricketTests
         var run = new HostRun();
         run.Play();
         run.EditUser(u => ((JObject)u["mCrickets"]).Properties().Skip(1).ToList().ForEach(p => p.Remove()));
+        int gold = (int)run.User["mGold"] + Price(Owned(run.User, 0));
         string output = run.Play("click MainUiDialog.ButtonClick MyCricket", "screen",
             "click MyCricketDialog.ButtonSellCricket", "click PopDialog.ButtonClick ok", "screen",
             "click MyCricketDialog.ButtonClose", "wait 1", "click MainUiDialog.ButtonClick MyCricket", "screen");
@@ -142,7 +143,7 @@ public class MyCricketTests
             Assert.Equal("off", HostRun.Value(screen, "mCricketInfoRoot"));
             Assert.Empty(Listed(screen));
         }
-        Assert.DoesNotContain("error", output);
+        Assert.Equal(gold.ToString(), HostRun.Value(s[1], "mGold"));
         Assert.Empty(run.User["mCrickets"].Children());
     }
 }
