@@ -162,35 +162,4 @@ namespace SydaVan.Core
         public SkillAbilityEntity mSkillAbilityEntity;
         public Vector3 mInputPoint;
     }
-
-    /// <summary>
-    /// Two hits in place of a basic attack; each hit is attack power + mDamage.
-    /// </summary>
-    [Skill("蛐蛐连击", 6, typeof(SkillExecution_CricketDoubleAttack))]
-    public class SkillConfig_CricketDoubleAttack : SkillConfigBase
-    {
-        protected override string InfoLabel { get; set; } = "蛐蛐连击，连续攻击两次";
-
-        public bool mIsCrit = true;
-        public bool mIsParry = true;
-        public int mDamage = 5;
-    }
-
-    /// <summary>
-    /// A plain hit at once: the executor's attack power off the input target's Hp.
-    /// </summary>
-    public class SkillExecution_NormalAttack : SkillExecution
-    {
-        public override void Executing()
-        {
-            if (mInputTarget != null)
-            {
-                int damage = Math.Max(0, mExecutor.mAttributeComponent[AttributeType.AttackPower]);
-                mExecutor.mUnitViewComponent.PlayAnimation(AnimationType.Attack);
-                mInputTarget.mAttributeComponent.AddHP(-damage);
-                mInputTarget.mUnitViewComponent.mUnitView.OnHpChanged(-damage, false, false);
-            }
-            EndExecute();
-        }
-    }
 }

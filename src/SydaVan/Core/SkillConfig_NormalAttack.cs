@@ -1,4 +1,5 @@
 using ET;
+using System;
 using SoLD.Framework;
 using UnityEngine;
 
@@ -23,5 +24,23 @@ namespace SydaVan.Core
         public EffectConfig mAttackedPointEffect;
         public bool IsAttackedUnitEffect = false;
         public EffectConfig mAttackedUnitEffect;
+    }
+
+    /// <summary>
+    /// A plain hit at once: the executor's attack power off the input target's Hp.
+    /// </summary>
+    public class SkillExecution_NormalAttack : SkillExecution
+    {
+        public override void Executing()
+        {
+            if (mInputTarget != null)
+            {
+                int damage = Math.Max(0, mExecutor.mAttributeComponent[AttributeType.AttackPower]);
+                mExecutor.mUnitViewComponent.PlayAnimation(AnimationType.Attack);
+                mInputTarget.mAttributeComponent.AddHP(-damage);
+                mInputTarget.mUnitViewComponent.mUnitView.OnHpChanged(-damage, false, false);
+            }
+            EndExecute();
+        }
     }
 }

@@ -5,6 +5,19 @@ using UnityEngine;
 namespace SydaVan.Core
 {
     /// <summary>
+    /// Two hits in place of a basic attack; each hit is attack power + mDamage.
+    /// </summary>
+    [Skill("蛐蛐连击", 6, typeof(SkillExecution_CricketDoubleAttack))]
+    public class SkillConfig_CricketDoubleAttack : SkillConfigBase
+    {
+        protected override string InfoLabel { get; set; } = "蛐蛐连击，连续攻击两次";
+
+        public bool mIsCrit = true;
+        public bool mIsParry = true;
+        public int mDamage = 5;
+    }
+
+    /// <summary>
     /// Two-hit combo: slides to the target, then swings twice, each hit applying damage only if the
     /// target is still within 1 unit of the attack point.
     /// </summary>
