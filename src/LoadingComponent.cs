@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The start-up loading bar. It has no view here: the progress goes to the log.
+/// The start-up loading bar: the progress goes to the log.
 /// </summary>
 public class LoadingComponent
 {

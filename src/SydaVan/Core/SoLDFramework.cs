@@ -1,14 +1,14 @@
 namespace SoLD.Framework
 {
     /// <summary>
-    /// Projectile settings of a skill (no projectiles are shown in this port).
+    /// Projectile settings of a skill; the cricket skills fire none.
     /// </summary>
     public class BulletConfig
     {
     }
 
     /// <summary>
-    /// Hit effect settings of a skill (no effects are shown in this port).
+    /// Hit effect settings of a skill; the cricket skills use none.
     /// </summary>
     public class EffectConfig
     {
