@@ -143,7 +143,7 @@ public class BattleTests
     public void LostArenaMatchPaysNothingResetsTheStreakAndRemovesSpentCrickets()
     {
         var run = new HostRun();
-        var uids = Crickets(run, (1, 1, 60, null), (1, 1, 1, null), (1, 1, 60, null));
+        var uids = Crickets(run, (1, 1, 60, null), (5000, 1, 1, null), (1, 1, 60, null));
         run.EditUser(user => user["mContinuousWinTimes"] = 3);
         var screens = HostRun.Screens(run.Play(
             "click MainUiDialog.ButtonClick pvp", "click CricketCtrl#0.ButtonClick", "click CricketCtrl#1.ButtonClick",
