@@ -99,6 +99,10 @@ namespace SydaVan.Core
             }
 
             await TimeHelper.WaitAsync(300);
+            if (IsDisposed)
+            {
+                return;
+            }
 
             mExecutor.GetComponent<UnitViewComponent>().PlayAnimation(AnimationType.Attack);
             if (mSkillConfig.mSkillAudioClip != null)
@@ -117,6 +121,10 @@ namespace SydaVan.Core
             }
 
             await TimeHelper.WaitAsync(mExecutor.mUnitViewComponent.mUnitView.mAnimationConfig.mAttackPointLeftTime * 1000);
+            if (IsDisposed)
+            {
+                return;
+            }
             // The attack cooldown restarts only after the second swing's recovery time.
             mExecutor.mAttackComponent.mAttackIntervalTime = mExecutor.mAttributeComponent.mAttackInterval;
 

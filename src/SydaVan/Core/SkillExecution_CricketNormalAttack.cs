@@ -112,6 +112,10 @@ namespace SydaVan.Core
             mExecutor.mAttackComponent.mAttackIntervalTime = mExecutor.mAttributeComponent.mAttackInterval;
 
             await TimeHelper.WaitAsync(mExecutor.mUnitViewComponent.mUnitView.mAnimationConfig.mAttackPointLeftTime * 1000);
+            if (IsDisposed)
+            {
+                return;
+            }
 
             mExecutor.mAttackComponent.mAttackIntervalTime = mExecutor.mAttributeComponent.mAttackInterval;
             EndExecute();
