@@ -17,7 +17,7 @@ public class CSVReader
 
     public static string LoadDataFormFile(string szFile, FileAccess mode, ref long size)
     {
-        FileStream fs = new FileStream(szFile, FileMode.Open);
+        using FileStream fs = new FileStream(szFile, FileMode.Open);
         return "";
     }
 

@@ -101,9 +101,9 @@ public class CameraAutoFix : MonoBehaviour
         {
             //背景跟随正交视野模式下的宽的调整而缩放
             Vector3 initLocalScale = background.localScale;
-            // The scale factor is the current x scale times the ratio of design aspect to screen
-            // aspect. It is applied uniformly to all three axes.
-            float aspect_sacle = (initLocalScale.x) * (designAspect / aspect);
+            // The scale factor is the ratio of design aspect to screen aspect. It is applied
+            // uniformly to all three axes of the current scale.
+            float aspect_sacle = designAspect / aspect;
             background.localScale = initLocalScale * aspect_sacle;
         }
     }

@@ -58,9 +58,9 @@ public class GameFunction
     public static CricketInfo GetEnemyCricket(int sceneIndex)
     {
         Static_PkScene_t sceneData = StaticDataInterface.PKScene.GetSceneData(sceneIndex);
-        // The upper bound passed is MaxStar + 1, while MaxLevel is passed as is.
+        // The upper bounds passed are MaxStar + 1 and MaxLevel + 1, so both maxima can be rolled.
         int star = UnityHelper.RandomRange(sceneData.MinStar, sceneData.MaxStar + 1);
-        int level = UnityHelper.RandomRange(sceneData.MinLevel, sceneData.MaxLevel);
+        int level = UnityHelper.RandomRange(sceneData.MinLevel, sceneData.MaxLevel + 1);
 
         var cricketArray = StaticDataInterface.Crickets.GetCricketsByStar(star);
         int index = UnityHelper.RandomRange(0, cricketArray.Count);

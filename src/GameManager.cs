@@ -139,9 +139,11 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            // A practice bout records the self result in slot 0 and its opposite in slot 1.
+            // A practice bout records the self result in slot 0 and its opposite in slot 1; slot 2
+            // repeats the self result, so the majority in GetBattleIsWin is the self result.
             mPkResult[0] = isWin;
             mPkResult[1] = !isWin;
+            mPkResult[2] = isWin;
         }
         OnBattleEnd?.Invoke();
     }

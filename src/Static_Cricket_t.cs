@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One creature row. Text columns are kept verbatim. Numeric columns use int or float, and an empty
@@ -226,9 +227,9 @@ public class Static_Cricket_t
 			this.GrowUpHp = 0.0f;
 		} else
 		{
-			// float.Parse reads the text using the current culture, so the decimal separator
-			// follows the device locale.
-			this.GrowUpHp = float.Parse(GrowUpHp_Src);
+			// The sheet writes decimals with a dot, so they are read in the invariant culture
+			// whatever the device locale.
+			this.GrowUpHp = float.Parse(GrowUpHp_Src, CultureInfo.InvariantCulture);
 		}
 		//最小生命值
 		string MinHp_Src = rValueSet["MinHp"];
@@ -257,7 +258,7 @@ public class Static_Cricket_t
 			this.GrowUpPower = 0.0f;
 		} else
 		{
-			this.GrowUpPower = float.Parse(GrowUpPower_Src);
+			this.GrowUpPower = float.Parse(GrowUpPower_Src, CultureInfo.InvariantCulture);
 		}
 		//最小血量
 		string MinPower_Src = rValueSet["MinPower"];
@@ -284,7 +285,7 @@ public class Static_Cricket_t
 			this.GrowUpAttack = 0.0f;
 		} else
 		{
-			this.GrowUpAttack = float.Parse(GrowUpAttack_Src);
+			this.GrowUpAttack = float.Parse(GrowUpAttack_Src, CultureInfo.InvariantCulture);
 		}
 		//最小攻击力
 		string MinAttack_Src = rValueSet["MinAttack"];
@@ -311,7 +312,7 @@ public class Static_Cricket_t
 			this.GrowUpSpeed = 0.0f;
 		} else
 		{
-			this.GrowUpSpeed = float.Parse(GrowUpSpeed_Src);
+			this.GrowUpSpeed = float.Parse(GrowUpSpeed_Src, CultureInfo.InvariantCulture);
 		}
 		//最小速度
 		string MinSpeed_Src = rValueSet["MinSpeed"];
@@ -340,7 +341,7 @@ public class Static_Cricket_t
 			this.GroupCritRate = 0.0f;
 		} else
 		{
-			this.GroupCritRate = float.Parse(GroupCritRate_Src);
+			this.GroupCritRate = float.Parse(GroupCritRate_Src, CultureInfo.InvariantCulture);
 		}
 		//最小暴击率
 		string MinCritRate_Src = rValueSet["MinCritRate"];
@@ -367,7 +368,7 @@ public class Static_Cricket_t
 			this.GrowUpCritDamage = 0.0f;
 		} else
 		{
-			this.GrowUpCritDamage = float.Parse(GrowUpCritDamage_Src);
+			this.GrowUpCritDamage = float.Parse(GrowUpCritDamage_Src, CultureInfo.InvariantCulture);
 		}
 		//最小暴击伤害
 		string MinCritDamage_Src = rValueSet["MinCritDamage"];
@@ -394,7 +395,7 @@ public class Static_Cricket_t
 			this.GrowUpParryRate = 0.0f;
 		} else
 		{
-			this.GrowUpParryRate = float.Parse(GrowUpParryRate_Src);
+			this.GrowUpParryRate = float.Parse(GrowUpParryRate_Src, CultureInfo.InvariantCulture);
 		}
 		//最小闪避率
 		string MinParryRate_Src = rValueSet["MinParryRate"];
@@ -421,7 +422,7 @@ public class Static_Cricket_t
 			this.GrowUpParryDamage = 0.0f;
 		} else
 		{
-			this.GrowUpParryDamage = float.Parse(GrowUpParryDamage_Src);
+			this.GrowUpParryDamage = float.Parse(GrowUpParryDamage_Src, CultureInfo.InvariantCulture);
 		}
 		//最小闪避伤害
 		string MinParryDamage_Src = rValueSet["MinParryDamage"];
