@@ -51,6 +51,11 @@ public class BirthScene1Dialog : BaseDialog
 
     private List<GameObject> mVoiceObjs = new List<GameObject>();
 
+    /// <summary>
+    /// Voice indexes whose call is waiting to start or playing.
+    /// </summary>
+    private HashSet<int> mPlayingVoices = new HashSet<int>();
+
     private int playVoiceingCount;
 
 
@@ -80,6 +85,11 @@ public class BirthScene1Dialog : BaseDialog
             SchedulerManager.Instance.RemoveScheduler(mScheduleTimer);
         }
         mScheduleTimer = null;
+        // The countdown's end callback would otherwise catch on this destroyed dialog.
+        if (mSeqDownTime != null)
+        {
+            mSeqDownTime.Kill();
+        }
     }
 
     /// <summary>
@@ -88,6 +98,7 @@ public class BirthScene1Dialog : BaseDialog
     private void InitUI()
     {
         playVoiceingCount = 0;
+        mPlayingVoices.Clear();
         mVoiceObjs.Clear();
         mSceneQualitys.Clear();
         for (int i = 0; i < mButtons.Count; i++)
@@ -172,8 +183,8 @@ public class BirthScene1Dialog : BaseDialog
         {
             return;
         }
-        // Picks count indices from the audio objects; a repeat index is turned away by the
-        // isPlaying check in PlayerVoice.
+        // Picks count indices from the audio objects; a repeat index, or one still waiting to
+        // sound, is turned away by the check in PlayerVoice.
         List<int> numlist = RandomData.RandomNum(count, mVoiceObjs.Count, true);
         for (int i = 0; i < numlist.Count; i++)
         {
@@ -188,7 +199,7 @@ public class BirthScene1Dialog : BaseDialog
     /// </summary>
     private IEnumerator PlayerVoice(int index,AudioSource audioSource,int id)
     {
-        if (audioSource.isPlaying)
+        if (audioSource.isPlaying || !mPlayingVoices.Add(index))
         {
             yield break;
         }
@@ -223,7 +234,8 @@ public class BirthScene1Dialog : BaseDialog
         mVoices[index].color = new Color(1f, 1f, 1f, 0f);
         mVoices[index].transform.localScale = Vector3.zero;
         playVoiceingCount--;
-        // Each finished call refills the slots, so calling goes on until DeleteDoTween stops all
+        mPlayingVoices.Remove(index);
+        // Each finished call refills the slots, so calling goes on until a catch stops all
         // coroutines.
         StartPlayVoice();
     }
@@ -269,14 +281,14 @@ public class BirthScene1Dialog : BaseDialog
         {
             maxWeight += _weightList[i];
         }
-        // Draw spans 0 to maxWeight inclusive; weights 3,1 give 0..4, where 0..3 hit the first
-        // star and 4 the second.
-        int randomWeight = UnityHelper.RandomRange(0, maxWeight + 1);
+        // Draw spans 0 to maxWeight - 1; weights 3,1 give 0..3, where 0..2 hit the first star and
+        // 3 the second.
+        int randomWeight = UnityHelper.RandomRange(0, maxWeight);
         int tempWeight = 0;
         for (int j = 0; j < _weightList.Count; j++)
         {
-            // Both bounds inclusive, so a shared border value goes to the earlier entry.
-            if (randomWeight >= tempWeight && randomWeight <= tempWeight + _weightList[j])
+            // Each entry takes as many values as its weight, so a zero weight is never drawn.
+            if (randomWeight >= tempWeight && randomWeight < tempWeight + _weightList[j])
             {
                 star = _starList[j];
                 break;
@@ -302,7 +314,8 @@ public class BirthScene1Dialog : BaseDialog
         mCatchStatus = CatchStatus.End;
         mCricketInfoRoot.SetActive(true);
         // Also kills tweens and call coroutines; the display below comes from this call, not the
-        // coroutine.
+        // coroutine. The calls stop first, so none resumes after the clean-up.
+        StopAllCoroutines();
         StartCoroutine(DeleteDoTween());
         Static_Cricket_t cricketInfo = GetRandomCricketID(mSceneQualitys[index]);
         mCricketName.text = cricketInfo.Name;
@@ -323,11 +336,12 @@ public class BirthScene1Dialog : BaseDialog
     // 删除所有正在播放或等待播放的动作
     IEnumerator DeleteDoTween()
     {
-        // KillAll stops every DOTween tween in the game, not just this dialog's.
-        DOTween.KillAll();
+        // Only this dialog's tweens: the call rings by their id and the button shakes.
+        DOTween.Kill("voiceID");
         for (int i = 0; i < mVoiceObjs.Count; i++)
         {
             Destroy(mVoiceObjs[i]);
+            mButtons[i].transform.DOKill();
         }
         mVoiceObjs.Clear();
         yield return new WaitForFixedUpdate();

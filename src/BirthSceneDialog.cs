@@ -35,6 +35,10 @@ public class BirthSceneDialog : BaseDialog
     public List<Image> mVoices;
     private List<GameObject> mVoiceObjs = new List<GameObject>();
     /// <summary>
+    /// Voice indexes whose chirp is waiting to start or playing.
+    /// </summary>
+    private HashSet<int> mPlayingVoices = new HashSet<int>();
+    /// <summary>
     /// 倒计时
     /// </summary>
     public List<Sprite> mReadySprite;
@@ -90,12 +94,18 @@ public class BirthSceneDialog : BaseDialog
         }
 
         mScheduleTimer = null;
+        // The countdown's end callback would otherwise catch on this destroyed dialog.
+        if (mSeqDownTime != null)
+        {
+            mSeqDownTime.Kill();
+        }
     }
 
     private void InitUI()
     {
         // Resets state for a fresh round, so continue can reuse the dialog without reloading it.
         playVoiceingCount = 0;
+        mPlayingVoices.Clear();
         mVoiceObjs.Clear();
         mSceneQualitys.Clear();
         for (int i = 0; i < mButtons.Count; i++)
@@ -204,8 +214,8 @@ public class BirthSceneDialog : BaseDialog
         {
             return;
         }
-        // Picks num distinct voice indexes; an index that is already playing is skipped in
-        // PlayerVoice.
+        // Picks num distinct voice indexes; an index that is already playing or waiting to play
+        // is skipped in PlayerVoice.
         List<int> indexs = RandomData.RandomNum(num, mVoiceObjs.Count);
         for (int i = 0; i < indexs.Count; i++)
         {
@@ -221,7 +231,7 @@ public class BirthSceneDialog : BaseDialog
     /// </summary>
     private IEnumerator PlayerVoice(int index, AudioSource audioSource, int id)
     {
-        if (audioSource.isPlaying)
+        if (audioSource.isPlaying || !mPlayingVoices.Add(index))
         {
             yield break;
         }
@@ -261,8 +271,9 @@ public class BirthSceneDialog : BaseDialog
         mVoices[index].color = new Color(1f, 1f, 1f, 0);
         mVoices[index].transform.localScale = Vector3.zero;
         playVoiceingCount--;
+        mPlayingVoices.Remove(index);
         // Each finished chirp refills the free slots, which keeps the chirping going until
-        // DeleteDoTween stops all coroutines.
+        // a catch stops all coroutines.
         StartPlayVoice();
     }
 
@@ -309,15 +320,15 @@ public class BirthSceneDialog : BaseDialog
         {
             total += weiVec[i];
         }
-        // The roll covers 0..total inclusive; because the bounds are inclusive, a roll equal to a
-        // boundary (e.g. 60) goes to the earlier entry.
-        int ran = UnityHelper.RandomRange(0, total + 1);
+        // The roll covers 0..total - 1 and each entry takes as many values as its weight (60 goes
+        // to the second entry), so a zero weight is never drawn.
+        int ran = UnityHelper.RandomRange(0, total);
         int now = 0;
         for (int i = 0; i < weiVec.Count; i++)
         {
             // If no entry matches (for example with empty weights), star stays 0 and the cricket
             // lookup uses star 0.
-            if (ran >= now && ran <= now + weiVec[i])
+            if (ran >= now && ran < now + weiVec[i])
             {
                 star = starVec[i];
                 break;
@@ -347,8 +358,9 @@ public class BirthSceneDialog : BaseDialog
         }
         mCatchStatus = CatchStatus.End;
         mCricketInfoRoot.SetActive(true);
-        // Clears every tween, the audio objects and all coroutines, which also ends the chirp
-        // loop.
+        // Stops the chirp coroutines at once, so none resumes after the clean-up, then clears
+        // this dialog's tweens and the audio objects.
+        StopAllCoroutines();
         StartCoroutine(DeleteDoTween());
         Static_Cricket_t cricketT = GetRandomCricketID(mSceneQualitys[index]);
         mCricketName.text = cricketT.Name;
@@ -371,10 +383,12 @@ public class BirthSceneDialog : BaseDialog
 
     IEnumerator DeleteDoTween()
     {
-        DOTween.KillAll();
+        // Only this dialog's tweens: the chirp rings by their id and the button shakes.
+        DOTween.Kill("voiceID");
         for (int i = 0; i < mVoiceObjs.Count; i++)
         {
             Destroy(mVoiceObjs[i]);
+            mButtons[i].transform.DOKill();
         }
 
         mVoiceObjs.Clear();

@@ -43,6 +43,18 @@ namespace DG.Tweening
             sTweens.Clear();
         }
 
+        /// <summary>Kills the top-level tweens with this id without completing them.</summary>
+        public static void Kill(object id)
+        {
+            foreach (Tween tween in sTweens.ToArray())
+            {
+                if (!tween.mIsNested && Equals(tween.mId, id))
+                {
+                    tween.Kill();
+                }
+            }
+        }
+
         /// <summary>Kills the top-level tweens of a target, completing them first if asked.</summary>
         internal static void KillTarget(Object target, bool complete)
         {

@@ -21,9 +21,10 @@ namespace DG.Tweening
             return tween;
         }
 
-        /// <summary>Nothing looks tweens up by id here.</summary>
+        /// <summary>The id that DOTween.Kill(id) finds the tween by.</summary>
         public static T SetId<T>(this T tween, object id) where T : Tween
         {
+            tween.mId = id;
             return tween;
         }
     }

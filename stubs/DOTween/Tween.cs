@@ -15,6 +15,7 @@ namespace DG.Tweening
         internal const double Eps = 1e-4;
 
         internal UnityEngine.Object mTarget;
+        internal object mId;
         internal Ease mEase = Ease.OutQuad;
         internal int mLoops = 1;
         internal bool mIsActive = true;
