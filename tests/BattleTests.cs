@@ -1,5 +1,7 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BattleTests
@@ -182,5 +184,35 @@ public class BattleTests
         Assert.Contains("\n1.5\n", output);
         Assert.Contains("message: 是否退出战斗？", screens[4]);
         Assert.Contains("scene: MainScene", screens[5]);
+    }
+}
+
+/// <summary>Battle results that no screen shows, in process through the real start-up and scenes.</summary>
+[Collection("InProcessGame")]
+public class BattleRuleTests : IClassFixture<StartedGame>
+{
+    [Fact]
+    public void LostPracticeBoutIsALoss()
+    {
+        long[] uids = UserModel.Instance.mCrickets.Keys.Take(2).ToArray();
+        UserModel.Instance.UpdatePracityCrickets(uids);
+        UserModel.Instance.GetCriketInfo(uids[0]).maxHp = 1;
+        SceneManager.LoadScene("GameScene");
+        for (int i = 0; i < 3000 && !Engine.AllObjects.Any(o => o.name == "GameOverDialog(Clone)"); i++)
+        {
+            Engine.RunFrames(1);
+        }
+        Assert.False(GameManager.Instance.GetBattleIsWin());
+        SceneManager.LoadScene("MainScene");
+        Engine.RunFrames(2);
+    }
+
+    [Fact]
+    public void ArenaEnemiesReachTheArenaMaximumLevel()
+    {
+        Static_PkScene_t scene = StaticDataInterface.PKScene.GetSceneData(0);
+        var levels = Enumerable.Range(0, 100).Select(i => GameFunction.GetEnemyCricket(0).curLevel).ToList();
+        Assert.All(levels, level => Assert.InRange(level, scene.MinLevel, scene.MaxLevel));
+        Assert.Contains(scene.MaxLevel, levels);
     }
 }

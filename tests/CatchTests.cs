@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -126,5 +130,49 @@ public class CatchTests
         Assert.DoesNotContain("[" + dialog + "]", s[2]);
         Assert.Equal((gold - 3 * Cost(scene)).ToString(), HostRun.Value(s[2], "mGold"));
         Assert.Equal(7, run.User["mCrickets"].Children().Count());
+    }
+}
+
+/// <summary>The field dialogs' draw and clean-up, in process through the real start-up.</summary>
+[Collection("InProcessGame")]
+public class CatchRuleTests : IClassFixture<StartedGame>
+{
+    [Theory]
+    [InlineData(typeof(BirthScene1Dialog))]
+    [InlineData(typeof(BirthSceneDialog))]
+    [InlineData(typeof(BirthScene2Dialog))]
+    public void AZeroWeightStarIsNeverCaught(Type dialog)
+    {
+        var go = new GameObject(dialog.Name);
+        go.SetActive(false);
+        Component field = go.AddComponent(dialog);
+        var row = new Dictionary<string, string> { { "ID", "zero" }, { "Quality", "1" }, { "Name", "" },
+            { "Description", "" }, { "ResImage", "" }, { "CostGold", "0" }, { "Star", "1;2" }, { "Weight", "0;1" } };
+        var scene = new Static_BirthScene_t(ref row);
+        for (int i = 0; i < 50; i++)
+        {
+            var caught = (Static_Cricket_t)dialog.GetMethod("GetRandomCricketID").Invoke(field, new object[] { scene });
+            Assert.Equal(2, caught.Star);
+        }
+        UnityEngine.Object.Destroy(go);
+    }
+
+    [Theory]
+    [InlineData("UI/BirthScene/BirthScene1Dialog", "scene001")]
+    [InlineData("UI/BirthScene/BirthSceneDialog", "scene002")]
+    [InlineData("UI/BirthScene/BirthScene2Dialog", "scene003")]
+    public void ACatchLeavesOtherTweensRunning(string path, string scene)
+    {
+        BaseDialog field = DialogManager.Instance.CreateDialog(path, new Dictionary<string, object> { { "SceneID", scene } });
+        Image other = new GameObject("Other").AddComponent<Image>();
+        Engine.RunFrames(1);
+        other.DOFillAmount(0, 1);
+        Engine.RunFrames(5);
+        field.GetType().GetMethod("CatchCricket").Invoke(field, new object[] { 0 });
+        Engine.RunFrames(60);
+        Assert.Equal(0f, other.fillAmount);
+        UnityEngine.Object.Destroy(field.gameObject);
+        UnityEngine.Object.Destroy(other.gameObject);
+        Engine.RunFrames(1);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using ByteDance.Union;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -156,6 +157,17 @@ public class PlatformTests : IClassFixture<StartedGame>
             Engine.RunFrames(1);
             Assert.NotNull(Camera.main.GetComponent<CameraAutoFix>());
             Assert.Equal(9.6 * (1080.0 / 1920) / (1080.0 / 2400), Camera.main.orthographicSize, 3);
+
+            // A background keeps its own scale, grown by the same ratio.
+            var camera = new GameObject("Camera with background");
+            camera.SetActive(false);
+            camera.AddComponent<Camera>().orthographic = true;
+            var fix = camera.AddComponent<CameraAutoFix>();
+            Transform background = new GameObject("Background").transform;
+            background.localScale = new Vector3(2, 2, 1);
+            typeof(CameraAutoFix).GetField("background", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fix, background);
+            camera.SetActive(true);
+            Assert.Equal(2 * 2400 / 1920.0, background.localScale.x, 3);
         }
         finally
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -114,5 +115,20 @@ public class StartUpTests
         Assert.Equal("阿福", HostRun.Value(screen, "mUserName"));
         Assert.Equal("1600", HostRun.Value(screen, "mGold"));
         Assert.True(JToken.DeepEquals(saved["mCrickets"], run.User["mCrickets"]));
+    }
+
+    [Fact]
+    public void CricketGrowthReadsTheSameInEveryLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(0.5f, MyCricketTests.Cricket(c => c.ID == "cricket001").GrowUpSpeed);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
