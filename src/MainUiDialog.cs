@@ -37,12 +37,12 @@ public class MainUiDialog : BaseDialog, IMessageHandler
         MessageManager.GetInstance().AddListener(Constant.MSG_UPDATE_RECORD, this);
         MessageManager.GetInstance().AddListener(Constant.MSG_UPDATE_GOLD_BUTTON, this);
 
-        // The saved arena index is used as the starting point, but UpdateCatchScene may clamp it
+        // The saved arena index is used as the starting point, but UpdatePkScene may clamp it
         // into range.
         mCurCricketPKSceneIndex = UserModel.instance.mPkSceneIndex;
         mPKScenes = StaticDataInterface.PKScene.GetSceneDatas();
         // Requires mPKScenes to be loaded first, since the clamp and sprite lookups index into it.
-        UpdateCatchScene(mCurCricketPKSceneIndex);
+        UpdatePkScene(mCurCricketPKSceneIndex);
         UpdateGold();
         UpdateUserName();
         UpdateRecord();
@@ -134,7 +134,7 @@ public class MainUiDialog : BaseDialog, IMessageHandler
     /// and hides the arrow at each end. With three scenes, index 3 becomes 2 and the right arrow is
     /// hidden.
     /// </summary>
-    private void UpdateCatchScene(int sceneIndex)
+    private void UpdatePkScene(int sceneIndex)
     {
         // Both arrows are reset to visible first so that leaving an end re-shows the arrow hidden
         // earlier.
@@ -198,14 +198,14 @@ public class MainUiDialog : BaseDialog, IMessageHandler
                 break;
             case "PKSceneLeft":
                 {
-                    // Pre-decrement moves the field before the call, and UpdateCatchScene then
+                    // Pre-decrement moves the field before the call, and UpdatePkScene then
                     // clamps it, so repeated clicks at the end cannot push the index out of range.
-                    UpdateCatchScene(--mCurCricketPKSceneIndex);
+                    UpdatePkScene(--mCurCricketPKSceneIndex);
                 }
                 break;
             case "PkSceneRight":
                 {
-                    UpdateCatchScene(++mCurCricketPKSceneIndex);
+                    UpdatePkScene(++mCurCricketPKSceneIndex);
                 }
                 break;
             case "AddGold":
