@@ -120,8 +120,8 @@ public class BattleDialog : BaseDialog {
     /// </summary>
     void OnShowSkill(bool isSelf, string skillID, Vector3 pos) {
         var parent = mSkillEffect.transform.parent;
-        var p = Camera.main.WorldToScreenPoint(pos);
-        var r = parent.InverseTransformPoint(p);
+        var screenPoint = Camera.main.WorldToScreenPoint(pos);
+        var localPoint = parent.InverseTransformPoint(screenPoint);
 
         var effectName = StaticDataInterface.Skills.GetSkill(skillID).Effect;
         var url = "Image/Game/Skill/" + effectName + (isSelf ? "_1" : "_2");
@@ -132,7 +132,7 @@ public class BattleDialog : BaseDialog {
         var imageSkill = Instantiate(mSkillEffect);
         imageSkill.transform.SetParent(mSkillEffect.transform.parent);
         imageSkill.transform.localScale = Vector3.zero;
-        imageSkill.transform.localPosition = r;
+        imageSkill.transform.localPosition = localPoint;
         imageSkill.gameObject.SetActive(true);
         UnityHelper.UpdateSprite(url, imageSkill);
         imageSkill.SetNativeSize();
@@ -149,8 +149,8 @@ public class BattleDialog : BaseDialog {
     /// </summary>
     void OnShowDamage(bool isSelf, int damage, bool isCrit, bool isParry, Vector3 pos) {
         var parent = mSkillEffect.transform.parent;
-        var p = Camera.main.WorldToScreenPoint(pos);
-        var r = parent.InverseTransformPoint(p);
+        var screenPoint = Camera.main.WorldToScreenPoint(pos);
+        var localPoint = parent.InverseTransformPoint(screenPoint);
 
         Text damageTemplate;
         if (!isSelf) {
@@ -178,17 +178,17 @@ public class BattleDialog : BaseDialog {
 
         // The clone is parented like the template and positioned in the skill effect parent's
         // local space, so both parents are assumed to share a coordinate space.
-        var mDamageText = Instantiate(damageTemplate);
-        mDamageText.transform.SetParent(damageTemplate.transform.parent);
-        mDamageText.transform.localScale = Vector3.zero;
-        mDamageText.transform.localPosition = r;
-        mDamageText.gameObject.SetActive(true);
-        mDamageText.text = damage.ToString();
+        var damageText = Instantiate(damageTemplate);
+        damageText.transform.SetParent(damageTemplate.transform.parent);
+        damageText.transform.localScale = Vector3.zero;
+        damageText.transform.localPosition = localPoint;
+        damageText.gameObject.SetActive(true);
+        damageText.text = damage.ToString();
 
         var seq = DOTween.Sequence();
-        seq.Append(mDamageText.transform.DOScale(1f, 0.5f));
-        seq.Append(mDamageText.DOFade(0f, 0.5f));
-        seq.AppendCallback(() => { Destroy(mDamageText.gameObject); });
+        seq.Append(damageText.transform.DOScale(1f, 0.5f));
+        seq.Append(damageText.DOFade(0f, 0.5f));
+        seq.AppendCallback(() => { Destroy(damageText.gameObject); });
     }
 
     void Update() {
