@@ -58,10 +58,10 @@ public class BattleCricketItemCtrl : MonoBehaviour
         }
         var enemyData = GameManager.Instance.mEnemyPKCrickets[index];
         var selfData = GameManager.Instance.mSelfPKCrickets[index];
-        Static_Cricket_t oldCricket = StaticDataInterface.Crickets.GetCricket(enemyData.ID);
+        Static_Cricket_t enemyCricket = StaticDataInterface.Crickets.GetCricket(enemyData.ID);
         // Only a winner gains experience, worked out from the enemy level, its own level and the
         // enemy's DeadExp.
-        mAddExp = GameFunction.GetCricktAddExp(enemyData.curLevel, selfData.curLevel, oldCricket.DeadExp);
+        mAddExp = GameFunction.GetCricktAddExp(enemyData.curLevel, selfData.curLevel, enemyCricket.DeadExp);
         mCricketAddExp.text = "+" + mAddExp;
         StartCoroutine(UpdateExpText());
     }
