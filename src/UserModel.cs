@@ -246,12 +246,12 @@ public class UserModel
         }
 
         // If the ID is not in the cricket table, this returns null and the next line throws.
-        var static_crickets = StaticDataInterface.Crickets.GetCricket(mCrickets[uID].ID);
-        var price = static_crickets.SellPrice;
+        var staticCricket = StaticDataInterface.Crickets.GetCricket(mCrickets[uID].ID);
+        var price = staticCricket.SellPrice;
 
         // The refund is 20% of SellPrice times level. For example, price 100 at level 3 gives
         // (int)(300*0.2)=60.
-        price = (int)((float)(price * mCrickets[uID].curLevel) * 0.2f);
+        price = (int)(price * mCrickets[uID].curLevel * 0.2f);
         mGold += price;
 
         mCrickets.Remove(uID);
@@ -276,7 +276,7 @@ public class UserModel
     {
         long uid = GetCricketUniqueID();
 
-        var static_crickets = StaticDataInterface.Crickets.GetCricket(cricketID);
+        var staticCricket = StaticDataInterface.Crickets.GetCricket(cricketID);
 
         CricketInfo info = new CricketInfo();
         info.ID = cricketID;
@@ -286,39 +286,39 @@ public class UserModel
         info.continuousWinTimes = 0;
         info.experience = 0;
 
-        int curLevel = UnityHelper.RandomRange(static_crickets.MinLevel, static_crickets.MaxLevel);
+        int curLevel = UnityHelper.RandomRange(staticCricket.MinLevel, staticCricket.MaxLevel);
         info.curLevel = curLevel;
 
-        info.initHp = UnityHelper.RandomRange(static_crickets.MinHp, static_crickets.MaxHp);
-        info.initPower = UnityHelper.RandomRange(static_crickets.MinPower, static_crickets.MaxPower);
-        info.initAttack = UnityHelper.RandomRange(static_crickets.MinAttack, static_crickets.MaxAttack);
-        info.initSpeed = UnityHelper.RandomRange(static_crickets.MinSpeed, static_crickets.MaxSpeed);
-        info.initCritRate = UnityHelper.RandomRange(static_crickets.MinCritRate, static_crickets.MaxCritRate);
-        info.initCritDamage = UnityHelper.RandomRange(static_crickets.MinCritDamage, static_crickets.MaxCritDamage);
-        info.initParryRate = UnityHelper.RandomRange(static_crickets.MinParryRate, static_crickets.MaxParryRate);
-        info.initParryDamage = UnityHelper.RandomRange(static_crickets.MinParryDamage, static_crickets.MaxParryDamage);
+        info.initHp = UnityHelper.RandomRange(staticCricket.MinHp, staticCricket.MaxHp);
+        info.initPower = UnityHelper.RandomRange(staticCricket.MinPower, staticCricket.MaxPower);
+        info.initAttack = UnityHelper.RandomRange(staticCricket.MinAttack, staticCricket.MaxAttack);
+        info.initSpeed = UnityHelper.RandomRange(staticCricket.MinSpeed, staticCricket.MaxSpeed);
+        info.initCritRate = UnityHelper.RandomRange(staticCricket.MinCritRate, staticCricket.MaxCritRate);
+        info.initCritDamage = UnityHelper.RandomRange(staticCricket.MinCritDamage, staticCricket.MaxCritDamage);
+        info.initParryRate = UnityHelper.RandomRange(staticCricket.MinParryRate, staticCricket.MaxParryRate);
+        info.initParryDamage = UnityHelper.RandomRange(staticCricket.MinParryDamage, staticCricket.MaxParryDamage);
 
-        info.curCounterattackRate = UnityHelper.RandomRange(static_crickets.MinCounterattackRate, static_crickets.MaxCounterattackRate);
-        info.curKillRate = UnityHelper.RandomRange(static_crickets.MinKillRate, static_crickets.MaxKillRate);
-        info.curFighting = UnityHelper.RandomRange(static_crickets.MinFighting, static_crickets.MaxFighting);
+        info.curCounterattackRate = UnityHelper.RandomRange(staticCricket.MinCounterattackRate, staticCricket.MaxCounterattackRate);
+        info.curKillRate = UnityHelper.RandomRange(staticCricket.MinKillRate, staticCricket.MaxKillRate);
+        info.curFighting = UnityHelper.RandomRange(staticCricket.MinFighting, staticCricket.MaxFighting);
 
         // Each stat is grow * level + base, truncated. For example, GrowUpHp 2.5, level 3 and
         // initHp 20 gives 27.
-        info.curHp = (int)(static_crickets.GrowUpHp * (float)(curLevel) + info.initHp);
-        info.curPower = (int)(static_crickets.GrowUpPower * (float)(curLevel) + info.initPower);
+        info.curHp = (int)(staticCricket.GrowUpHp * curLevel + info.initHp);
+        info.curPower = (int)(staticCricket.GrowUpPower * curLevel + info.initPower);
         info.maxHp = info.curHp;
         info.maxPower = info.curPower;
-        info.maxAttck = (int)(static_crickets.GrowUpAttack * (float)(curLevel) + info.initAttack);
-        info.maxSpeed = (int)(static_crickets.GrowUpSpeed * (float)(curLevel) + info.initSpeed);
-        info.maxCritRate = (int)(static_crickets.GroupCritRate * (float)(curLevel) + info.initCritRate);
-        info.maxCritDamage = (int)(static_crickets.GrowUpCritDamage * (float)(curLevel) + info.initCritDamage);
-        info.maxParryRate = (int)(static_crickets.GrowUpParryRate * (float)(curLevel) + info.initParryRate);
-        info.maxParryDamage = (int)(static_crickets.GrowUpParryDamage * (float)(curLevel) + info.initParryDamage);
+        info.maxAttck = (int)(staticCricket.GrowUpAttack * curLevel + info.initAttack);
+        info.maxSpeed = (int)(staticCricket.GrowUpSpeed * curLevel + info.initSpeed);
+        info.maxCritRate = (int)(staticCricket.GroupCritRate * curLevel + info.initCritRate);
+        info.maxCritDamage = (int)(staticCricket.GrowUpCritDamage * curLevel + info.initCritDamage);
+        info.maxParryRate = (int)(staticCricket.GrowUpParryRate * curLevel + info.initParryRate);
+        info.maxParryDamage = (int)(staticCricket.GrowUpParryDamage * curLevel + info.initParryDamage);
 
         info.skillInfos = new List<string>();
         // The first star is the built-in skill, so a 3-star cricket gets 2 random extra skills and
         // a 1-star gets none.
-        int star = static_crickets.Star - 1;// 去掉本命技 根据剩星创建
+        int star = staticCricket.Star - 1;// 去掉本命技 根据剩星创建
         if (star > 0)
         {
             List<Static_Skill_t> skills = StaticDataInterface.Skills.GetRandomSkillDatas(star);
@@ -349,7 +349,7 @@ public class UserModel
         {
             return;
         }
-        var static_crickets = StaticDataInterface.Crickets.GetCricket(info.ID);
+        var staticCricket = StaticDataInterface.Crickets.GetCricket(info.ID);
         var nextLevelExp = GameFunction.GetCricketNextLevelExp(info.ID, info.curLevel);
         if (info.experience + addExp < nextLevelExp)
         {
@@ -362,17 +362,17 @@ public class UserModel
             info.experience = info.experience + addExp - nextLevelExp;
             var curLevel = info.curLevel + 1;
             info.curLevel = curLevel;
-            info.maxHp = (int)(static_crickets.GrowUpHp * (float)(curLevel) + info.initHp);
-            info.maxPower = (int)(static_crickets.GrowUpPower * (float)(curLevel) + info.initPower);
+            info.maxHp = (int)(staticCricket.GrowUpHp * curLevel + info.initHp);
+            info.maxPower = (int)(staticCricket.GrowUpPower * curLevel + info.initPower);
             // A level-up fully restores HP and power to the new maxima.
             info.curHp = info.maxHp;
             info.curPower = info.maxPower;
-            info.maxAttck = (int)(static_crickets.GrowUpAttack * (float)(curLevel) + info.initAttack);
-            info.maxSpeed = (int)(static_crickets.GrowUpSpeed * (float)(curLevel) + info.initSpeed);
-            info.maxCritRate = (int)(static_crickets.GroupCritRate * (float)(curLevel) + info.initCritRate);
-            info.maxCritDamage = (int)(static_crickets.GrowUpCritDamage * (float)(curLevel) + info.initCritDamage);
-            info.maxParryRate = (int)(static_crickets.GrowUpParryRate * (float)(curLevel) + info.initParryRate);
-            info.maxParryDamage = (int)(static_crickets.GrowUpParryDamage * (float)(curLevel) + info.initParryDamage);
+            info.maxAttck = (int)(staticCricket.GrowUpAttack * curLevel + info.initAttack);
+            info.maxSpeed = (int)(staticCricket.GrowUpSpeed * curLevel + info.initSpeed);
+            info.maxCritRate = (int)(staticCricket.GroupCritRate * curLevel + info.initCritRate);
+            info.maxCritDamage = (int)(staticCricket.GrowUpCritDamage * curLevel + info.initCritDamage);
+            info.maxParryRate = (int)(staticCricket.GrowUpParryRate * curLevel + info.initParryRate);
+            info.maxParryDamage = (int)(staticCricket.GrowUpParryDamage * curLevel + info.initParryDamage);
         }
         mUserInfoChanged = true;
     }
