@@ -163,12 +163,12 @@ public class BirthScene1Dialog : BaseDialog
         {
             // The clip path ends in the quality number, so quality 2 loads "Sound/CrickertCall2".
             string path = "Sound/CrickertCall" + mSceneQualitys[i].Quality;
-            AudioClip _clip = ResourceManager.Instance.LoadResource<AudioClip>(path);
+            AudioClip clip = ResourceManager.Instance.LoadResource<AudioClip>(path);
             GameObject audioSourceObj = new GameObject();
             audioSourceObj.transform.position = this.transform.position;
             audioSourceObj.transform.SetParent(this.transform);
             AudioSource source = audioSourceObj.AddComponent<AudioSource>();
-            source.clip = _clip;
+            source.clip = clip;
             mVoiceObjs.Add(audioSourceObj);
         }
         StartPlayVoice();
@@ -216,12 +216,12 @@ public class BirthScene1Dialog : BaseDialog
         int duration = UnityHelper.RandomRange(2, 7);
         mVoices[index].color = new Color(1f, 1f, 1f, 1f);
         mVoices[index].transform.localScale = Vector3.zero;
-        float _OnceTime = GetPlayOnceTime(mSceneQualitys[index].Quality);
+        float onceTime = GetPlayOnceTime(mSceneQualitys[index].Quality);
         float fadeTime = 0.6f;
         Sequence seq = DOTween.Sequence();
         // Ring grows to twice the quality time, 0.5 for quality 1, and fades from 0.3 s in.
-        seq.Append(mVoices[index].transform.DOScale(_OnceTime * 2, fadeTime));
-        seq.Insert(((float)fadeTime) / 2f, mVoices[index].DOFade(0f, fadeTime));
+        seq.Append(mVoices[index].transform.DOScale(onceTime * 2, fadeTime));
+        seq.Insert(fadeTime / 2f, mVoices[index].DOFade(0f, fadeTime));
         seq.SetLoops(-1);
         seq.SetId("voiceID");
         yield return new WaitForSeconds(duration);
@@ -257,9 +257,9 @@ public class BirthScene1Dialog : BaseDialog
                 // ring size.
                 return 0.25f;
             case 2:
-                return (float)1 / 3;
+                return 1f / 3;
             case 3:
-                return (float)5 / 12;
+                return 5f / 12;
             default:
                 return 1;
         }
@@ -271,34 +271,34 @@ public class BirthScene1Dialog : BaseDialog
     public Static_Cricket_t GetRandomCricketID(Static_BirthScene_t sceneInfo)
     {
         int star = 0;
-        List<int> _starList = new List<int>();
-        Utils.ParseStrings(sceneInfo.Star,ref _starList);
-        List<int> _weightList = new List<int>();
-        Utils.ParseStrings(sceneInfo.Weight, ref _weightList);
+        List<int> starList = new List<int>();
+        Utils.ParseStrings(sceneInfo.Star,ref starList);
+        List<int> weightList = new List<int>();
+        Utils.ParseStrings(sceneInfo.Weight, ref weightList);
         // 总权重
         int maxWeight = 0;
-        for (int i = 0; i < _weightList.Count; i++)
+        for (int i = 0; i < weightList.Count; i++)
         {
-            maxWeight += _weightList[i];
+            maxWeight += weightList[i];
         }
         // Draw spans 0 to maxWeight - 1; weights 3,1 give 0..3, where 0..2 hit the first star and
         // 3 the second.
         int randomWeight = UnityHelper.RandomRange(0, maxWeight);
         int tempWeight = 0;
-        for (int j = 0; j < _weightList.Count; j++)
+        for (int j = 0; j < weightList.Count; j++)
         {
             // Each entry takes as many values as its weight, so a zero weight is never drawn.
-            if (randomWeight >= tempWeight && randomWeight < tempWeight + _weightList[j])
+            if (randomWeight >= tempWeight && randomWeight < tempWeight + weightList[j])
             {
-                star = _starList[j];
+                star = starList[j];
                 break;
             }
-            tempWeight += _weightList[j];
+            tempWeight += weightList[j];
         }
-        List<Static_Cricket_t> _cricketList = StaticDataInterface.Crickets.GetCricketsByStar(star);
+        List<Static_Cricket_t> cricketList = StaticDataInterface.Crickets.GetCricketsByStar(star);
         // Throws if no cricket has the chosen star, or star stays 0 when weights are empty.
-        int randomIndex = UnityHelper.RandomRange(0,_cricketList.Count);
-        return _cricketList[randomIndex];
+        int randomIndex = UnityHelper.RandomRange(0,cricketList.Count);
+        return cricketList[randomIndex];
     }
 
     /// <summary>
