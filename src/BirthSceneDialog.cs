@@ -221,8 +221,7 @@ public class BirthSceneDialog : BaseDialog
         {
             int index = indexs[i];
             var audioSource = mVoiceObjs[index].GetComponent<AudioSource>();
-            IEnumerator tmp = PlayerVoice(index, audioSource, i);
-            StartCoroutine(tmp);
+            StartCoroutine(PlayerVoice(index, audioSource, i));
         }
     }
 
@@ -242,25 +241,25 @@ public class BirthSceneDialog : BaseDialog
         var time = UnityHelper.RandomRange(0, 5);
         yield return new WaitForSeconds(time);
         audioSource.Play();
-        // The button is tappable only while its cricket chirps, and is disabled again after value
-        // seconds.
+        // The button is tappable only while its cricket chirps, and is disabled again after
+        // duration seconds.
         mButtons[index].enabled = true;
         mButtons[index].transform.rotation = new Quaternion(0, 0, 0, 1);
         mButtons[index].transform.DOShakeRotation(1f, new Vector3(0, 0, 10f), 10, 20, true).SetLoops(-1);
         // The chirp lasts 2 to 6 whole seconds if RandomRange excludes its maximum.
-        int value = UnityHelper.RandomRange(2, 7);
+        int duration = UnityHelper.RandomRange(2, 7);
         mVoices[index].color = new Color(1f, 1f, 1f, 1f);
         mVoices[index].transform.localScale = Vector3.zero;
-        float time1 = GetPlayOnceTime(mSceneQualitys[index].Quality);
+        float onceTime = GetPlayOnceTime(mSceneQualitys[index].Quality);
         float fadeTime = 0.6f;
         var seq = DOTween.Sequence();
         // The ring scales to twice the per-quality song time (quality 1 gives 0.5) while fading
         // out in the second half of each 0.6 s loop.
-        seq.Append(mVoices[index].transform.DOScale(time1 * 2, fadeTime));
+        seq.Append(mVoices[index].transform.DOScale(onceTime * 2, fadeTime));
         seq.Insert(fadeTime / 2, mVoices[index].DOFade(0, fadeTime));
         seq.SetLoops(-1);
         seq.SetId("voiceID");
-        yield return new WaitForSeconds(value);
+        yield return new WaitForSeconds(duration);
         audioSource.Stop();
         seq.Kill();
         // DOKill(true) completes the shake, so the button ends at its final rotation and not
