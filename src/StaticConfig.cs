@@ -61,11 +61,11 @@ public class StaticConfig
         {
             return values;
         }
-        string[] values1 = str.Split(';');
+        string[] parts = str.Split(';');
 
-        for (int i = 0; i < values1.Length; i++)
+        for (int i = 0; i < parts.Length; i++)
         {
-            values.Add(long.Parse(values1[i]));
+            values.Add(long.Parse(parts[i]));
         }
 
         return values;
@@ -79,9 +79,9 @@ public class StaticConfig
         {
             return values;
         }
-        string[] values1 = str.Split(';');
+        string[] parts = str.Split(';');
 
-        return new List<string>(values1);
+        return new List<string>(parts);
     }
 
     Dictionary<string, Static_Config_t> mDatas = new Dictionary<string, Static_Config_t>();
